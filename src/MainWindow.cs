@@ -132,7 +132,8 @@ namespace Braralio
                 {
                     ResetGraph();
                 }
-                else
+                // Without a graph there is no begin node, and nothing to run.
+                else if (beginNode != null)
                 {
                     isDoingAlgorithm = true;
                     graphDirty = true;
@@ -197,10 +198,14 @@ namespace Braralio
         private void waitForNextStep()
         {
             // An infinite delay means step-by-step mode: the worker waits for a pulse from the
-            // step button or the speed slider. With a delay of 0 it does not pause at all.
+            // step button or the speed slider, but not after the human queue asked for a node, as
+            // it then waits for the click. With a delay of 0 it does not pause at all.
             if (delay == double.PositiveInfinity)
-                lock (NextButton)
-                    Monitor.Wait(NextButton);
+            {
+                if (!waitingForHumanQueue)
+                    lock (NextButton)
+                        Monitor.Wait(NextButton);
+            }
             else if (delay != 0)
                 Thread.Sleep((int)delay);
         }
@@ -243,8 +248,8 @@ namespace Braralio
                     {
                         Status.Text = "Klik op de knoop met laagste schatting";
                         // The worker will block inside the human queue until a node is clicked.
-                        // The queued pulse below lets the following step wait pass once without
-                        // the step button.
+                        // It skips the step wait before that, so no pulse is needed; the queued
+                        // pulse below then wakes no one.
                         waitingForHumanQueue = true;
                         Console.WriteLine("yyooo!");
                         
@@ -517,8 +522,10 @@ namespace Braralio
             foreach (FileInfo file in root.GetFiles("*.graph.txt"))
                 FileSelect.Items.Add(new GraphFile(file));
 
-            // Selecting an item raises SelectionChanged, which parses and shows that graph.
-            FileSelect.SelectedValue = FileSelect.Items[0];
+            // Selecting an item raises SelectionChanged, which parses and shows that graph. Without
+            // graph files the window stays empty.
+            if (FileSelect.Items.Count > 0)
+                FileSelect.SelectedValue = FileSelect.Items[0];
         }
 
 
@@ -562,6 +569,8 @@ namespace Braralio
             int i = 0;
             foreach (Node n in graph)
             {
+                // A gap in the node numbering gets no control, but still takes up its letter.
+                if (n == null) { i++; continue; }
                 NodeControl c = new NodeControl(n.Name, numToLetters(i++), n);
                 c.MouseLeftButtonUp += Node_Clicked;
                 c.MouseEnter += Node_MouseEnter;

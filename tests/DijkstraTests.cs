@@ -136,7 +136,15 @@ namespace Braralio.Tests
                     // Not the lowest estimate: the node with an estimate and the highest index.
                     Node node = graph.Last(n => !n.IsFinal && n.Distance != double.PositiveInfinity);
                     clicked.Add(node);
-                    queue.Click(node);
+                    // A click on a node that is not queued, final or not reached yet, is ignored.
+                    queue.Click(graph.First(n => n.IsFinal || n.Distance == double.PositiveInfinity));
+                    Assert.False(SpinWait.SpinUntil(() => events.Count > 0, 200));
+                    // The worker waits again, so the chosen node is clicked until it is taken.
+                    while (events.Count == 0)
+                    {
+                        queue.Click(node);
+                        Thread.Sleep(10);
+                    }
                 }
                 else if (e.Type() == DijkstraEventType.MakeFinal)
                     made.Add(((DijkstraMakeFinal)e).Final);

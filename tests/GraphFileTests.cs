@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using Braralio.Graphs;
@@ -56,6 +57,20 @@ namespace Braralio.Tests
             Assert.Equal(fromNodes, Write(nodes).parseGraph().Bounds);
             // A view the pattern does not take, such as one with a negative corner, is ignored.
             Assert.Equal(fromNodes, Write("view = -1 0 1 1\n" + nodes).parseGraph().Bounds);
+            // A file without nodes keeps empty bounds.
+            Assert.Equal(Rect.Empty, Write("[Nodes]\n").parseGraph().Bounds);
+        }
+
+        [Fact]
+        public void GapsInTheNodeNumbersAreSkipped()
+        {
+            Graph graph = Write("[Nodes]\n3 b 4 -3\n1 a 1 2\n[Edges]\n1-3 2\n").parseGraph();
+
+            Assert.Equal(new Rect(1, -3, 3, 5), graph.Bounds);
+            Assert.Equal(new[] { DijkstraEventType.Initialisation, DijkstraEventType.MakeFinal,
+                DijkstraEventType.RelaxEdge, DijkstraEventType.MakeFinal },
+                graph.Dijkstras(1, 3, new LinearScanQueue()).Select(e => e.Type()).ToArray());
+            Assert.Equal(2, graph[3].Distance);
         }
     }
 }

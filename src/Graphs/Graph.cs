@@ -73,7 +73,7 @@ namespace Braralio.Graphs
                     }
                     
                     // Nodes that are already final are popped and skipped. A node can be queued
-                    // again after a shorter distance is found, and a user can click a final node.
+                    // again after a shorter distance is found.
                     node = queue.PopLowest();
                 } while (node.IsFinal);
                 
@@ -141,8 +141,10 @@ namespace Braralio.Graphs
         /// </summary>
         public void ResetNodes()
         {
+            // The nulls of gaps in the node numbering are skipped.
             foreach (Node node in this)
-                node.Reset();
+                if (node != null)
+                    node.Reset();
         }
 
         /// <summary>

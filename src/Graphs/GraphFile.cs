@@ -169,29 +169,40 @@ namespace Braralio.Graphs
                 };
             Parser parse = parsers["[Graph]"];
 
-            while (!reader.EndOfStream)
+            // A line that fails to parse throws, and the file is closed all the same.
+            try
             {
-                string line = reader.ReadLine();
-                if (line.Length > 0 && '[' == line[0] && parsers.ContainsKey(line))
+                while (!reader.EndOfStream)
                 {
-                    parse = parsers[line];
-                    continue;
+                    string line = reader.ReadLine();
+                    if (line.Length > 0 && '[' == line[0] && parsers.ContainsKey(line))
+                    {
+                        parse = parsers[line];
+                        continue;
+                    }
+
+                    string param = line.Split(';')[0];
+                    parse(param);
                 }
-
-                string param = line.Split(';')[0];
-                parse(param);
             }
-            reader.Close();
-
-            // NOTE: If the file gave no bounds, compute them from the nodes.
-            if (Rect.Empty == result.Bounds)
+            finally
             {
-                // The bounds start as a zero-size rect at node 0 and grow to cover every node.
-                Point p = new Point(result[0].X, result[0].Y);
+                reader.Close();
+            }
+
+            // NOTE: If the file gave no bounds, compute them from the nodes. Without nodes they
+            // stay empty.
+            Node first = result.Find(n => n != null);
+            if (Rect.Empty == result.Bounds && first != null)
+            {
+                // The bounds start as a zero-size rect at the first node and grow to cover every
+                // node. The nulls of gaps in the numbering are skipped.
+                Point p = new Point(first.X, first.Y);
                 result.Bounds = new Rect(p, p);
 
                 foreach (Node n in result)
-                    result.Bounds.Union(new Point(n.X, n.Y));
+                    if (n != null)
+                        result.Bounds.Union(new Point(n.X, n.Y));
             }
             return result;
         }

@@ -75,9 +75,12 @@ namespace Braralio.Graphs
             if (countInFront == 0)
                 return null;
 
-            // Blocks until Click pulses. A pulse only wakes a thread that is already waiting.
+            // Blocks until Click pulses. A pulse only wakes a thread that is already waiting. A
+            // click on a node that is not queued is ignored, and the wait goes on.
             lock (mutex)
-                Monitor.Wait(mutex);
+                do
+                    Monitor.Wait(mutex);
+                while (!inFront[lastClick.Index]);
 
             inFront[lastClick.Index] = false;
             countInFront--;

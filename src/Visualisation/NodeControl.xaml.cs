@@ -21,10 +21,11 @@ namespace Braralio.Visualisation
             set {
                 labelText.Content = value;
                 // An empty label hides the label and both boxes behind it, and a later non-empty
-                // label does not show them again. A null label throws here, while Estimate accepts
-                // null.
+                // label shows them again. A null label throws here, while Estimate accepts null.
                 if (0 == value.Length)
                     labelBack.Visibility = labelFront.Visibility = labelText.Visibility = Visibility.Hidden;
+                else
+                    labelBack.Visibility = labelFront.Visibility = labelText.Visibility = Visibility.Visible;
             }
         }
 
