@@ -248,16 +248,9 @@ namespace Braralio
                     {
                         Status.Text = "Klik op de knoop met laagste schatting";
                         // The worker will block inside the human queue until a node is clicked.
-                        // It skips the step wait before that, so no pulse is needed; the queued
-                        // pulse below then wakes no one.
+                        // It skips the step wait before that (see waitForNextStep).
                         waitingForHumanQueue = true;
                         Console.WriteLine("yyooo!");
-                        
-                        // when algorithm was done after this click, just continue with it - but only once.
-                        Map.Dispatcher.BeginInvoke((VoidDelegate)( () =>
-                        {
-                            NextButton_Click(null, null);
-                        }));
                     }
                     else
                         Status.Text = "Op zoek naar de laagste schatting";
