@@ -29,7 +29,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty X1Property =
            DependencyProperty.Register("X1", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
         /// <summary>Y coordinate of start of line.</summary>
         /// <seealso cref="X1"/>
@@ -42,7 +42,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty Y1Property =
            DependencyProperty.Register("Y1", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
         /// <summary>X coordinate of end of line.</summary>
         /// <seealso cref="Y2"/>
@@ -55,7 +55,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty X2Property =
            DependencyProperty.Register("X2", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 
         /// <summary>Y coordinate of end of line.</summary>
@@ -69,7 +69,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty Y2Property =
            DependencyProperty.Register("Y2", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 
         /// <summary>Opening angle, in degrees, of the arrowhead at the X1/Y1 end; 0 for no arrowhead.</summary>
@@ -83,7 +83,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty ArrowAngle1Property =
            DependencyProperty.Register("ArrowAngle1", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 
         /// <summary>Opening angle, in degrees, of the arrowhead at the X2/Y2 end; 0 for no arrowhead.</summary>
@@ -97,7 +97,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty ArrowAngle2Property =
            DependencyProperty.Register("ArrowAngle2", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 
         /// <summary>Length of the two sides of the arrowhead</summary>
@@ -110,7 +110,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty ArrowLengthProperty =
            DependencyProperty.Register("ArrowLength", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)20.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(20.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Braralio.Visualisation
         public static readonly DependencyProperty ArrowOffsetProperty =
            DependencyProperty.Register("ArrowOffset", typeof(double),
             typeof(Arrow),
-            new FrameworkPropertyMetadata((double)0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
+            new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 
         /// <summary>Central line.</summary>
