@@ -55,8 +55,7 @@ namespace Braralio.Visualisation
         /// </summary>
         public void updateLine()
         {
-            Point middle = Start;
-            middle = new Point((middle.X + End.X) / 2, (Start.Y + End.Y) / 2);
+            Point middle = new Point((Start.X + End.X) / 2, (Start.Y + End.Y) / 2);
 
             // ActualWidth is 0 before the first layout. labelContainer_SizeChanged calls this
             // again once the size is known.
